@@ -16,6 +16,7 @@ public class Blink : MonoBehaviour
 
     bool state;
     float nextChangeTime;
+    Tween fade;
 
     void Awake()
     {
@@ -61,7 +62,9 @@ public class Blink : MonoBehaviour
             return;
         }
 
-        // with fade
+        // with fade; a fade still running from the last switch is stopped, so that its end can't
+        // disable the renderer again
+        fade?.Kill();
         if (value)
         {
             // Fade-in starts from transparent white, so any earlier tint is replaced.
@@ -69,7 +72,7 @@ public class Blink : MonoBehaviour
             var col = Color.white;
             col.a = 0;
             spriteRenderer.color = col;
-            spriteRenderer.DOColor(Color.white, fadeDuration);
+            fade = spriteRenderer.DOColor(Color.white, fadeDuration);
         }
         else
         {
@@ -78,7 +81,7 @@ public class Blink : MonoBehaviour
             spriteRenderer.enabled = true;
             var col = Color.white;
             col.a = 0;
-            spriteRenderer.DOColor(col, fadeDuration).OnComplete(() =>
+            fade = spriteRenderer.DOColor(col, fadeDuration).OnComplete(() =>
             {
                 spriteRenderer.enabled = false;
             });

@@ -10,6 +10,9 @@ public class FadeManager : MonoBehaviour
     public SpriteRenderer fader;
     public FadeArgs fadeArgs;
 
+    // The fade-out of a killed cycle; a new cycle stops it, so that it can't hide that cycle.
+    Tween cycleFadeOut;
+
     void Update()
     {
         
@@ -60,6 +63,7 @@ public class FadeManager : MonoBehaviour
     private class KillableTween : IKillable
     {
         public Tweener core;
+        public FadeManager manager;
         public SpriteRenderer fader;
         public float killFadeDuration;
 
@@ -79,7 +83,7 @@ public class FadeManager : MonoBehaviour
                 {
                     // Fades out from the current colour; with 0.6 s the overlay is gone about 0.6
                     // s after Kill.
-                    fader.DOColor(fader.color.With(a: 0), killFadeDuration).OnComplete(cleanup).Play();
+                    manager.cycleFadeOut = fader.DOColor(fader.color.With(a: 0), killFadeDuration).OnComplete(cleanup).Play();
                 }
                 else
                 {
@@ -113,6 +117,7 @@ public class FadeManager : MonoBehaviour
             ret.core = core;
         }
 
+        cycleFadeOut?.Kill();
         fader.gameObject.SetActive(true);
         // Starts from transparent black, so the first segment fades in from nothing.
         fader.color = new Color(0, 0, 0, 0);
@@ -121,6 +126,7 @@ public class FadeManager : MonoBehaviour
         // ret must be assigned before the first segment runs, since that segment writes ret.core.
         ret = new KillableTween()
         {
+            manager = this,
             fader = fader,
             killFadeDuration = FADE_OUT_DURATION,
         };

@@ -45,6 +45,8 @@ public class TaskBar : MonoBehaviour
         
     public void Hide()
     {
+        // A show still waiting between its bubbles is stopped, so it can't bring them back.
+        StopAllCoroutines();
         this.preBubble0.SetActive(false);
         this.preBubble1.SetActive(false);
         this.bubble.SetActive(false);

@@ -17,9 +17,11 @@ public class TextPrintoutHelper : MonoBehaviour {
 	public IPrintoutProgress progress;
 
 	/// <summary>
-	/// Lets the printout restart automatically each time this object is enabled.
+	/// Deactivation stops a printout's coroutine, so one left unfinished is dropped here; the
+	/// printout then restarts automatically each time this object is enabled, if so set.
 	/// </summary>
 	private void OnEnable() {
+		TerminateAndReset();
 		if (ShouldStartOnBecomeActive) {
 			StartPrintout();
 		}
@@ -53,19 +55,32 @@ public class TextPrintoutHelper : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Stops the coroutine without marking it finished, so dropping the progress object is what
-	/// lets a new printout start.
+	/// Stops the coroutine without marking it finished, puts back the fields and texts an unfinished
+	/// printout had hidden or cut, and drops the progress object so a new printout can start.
 	/// </summary>
 	public void TerminateAndReset() {
 		StopAllCoroutines();
+		if (progress is PrintoutProgress unfinished && !unfinished.IsFinished) {
+			unfinished.Restore();
+		}
 		progress = null;
 	}
 
 	class PrintoutProgress : IPrintoutProgress {
 		public bool IsFinished { get; set; }
 		public bool ShouldSkipToEnd;
+		public GameObject[] Fields = new GameObject[0];
+		public Dictionary<TextMeshProUGUI, string> FullTexts = new Dictionary<TextMeshProUGUI, string>();
 		public void SkipToEnd() {
 			ShouldSkipToEnd = true;
+		}
+		public void Restore() {
+			foreach (var field in Fields) {
+				field.SetActive(true);
+			}
+			foreach (var text in FullTexts) {
+				text.Key.text = text.Value;
+			}
 		}
 	}
 
@@ -84,7 +99,7 @@ public class TextPrintoutHelper : MonoBehaviour {
 
 	private IEnumerable<YieldInstruction> PrintoutChildrenCoroutine(Transform root, PrintoutProgress progress) {
 		// Collected once up front, so only leaves active at this moment are printed.
-		var fields = GetRelevantChildren(root).ToArray();
+		var fields = progress.Fields = GetRelevantChildren(root).ToArray();
 
 		// Hide all children first.
 		foreach (var field in fields) {
@@ -130,7 +145,7 @@ public class TextPrintoutHelper : MonoBehaviour {
 	private IEnumerable<YieldInstruction> PrintoutATextFieldCoroutine(TextMeshProUGUI t, PrintoutProgress progress) {
 		// Reads the full text once, then overwrites it with growing prefixes until it holds all of
 		// it again.
-		var fullText = t.text;
+		var fullText = progress.FullTexts[t] = t.text;
 		var currentText = "";
 
 		foreach (var i in fullText) {

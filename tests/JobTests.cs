@@ -77,9 +77,12 @@ public class JobTests : SceneTest
         Assert.InRange(line.text.Length, 1, 15);
         Assert.False(Clickable("JukeBox"));
 
+        // Opened again while typing, it still types its whole text.
+        dialog.Open();
         Player.Click("AlienDialogBody");
         Player.Wait(1);
         Assert.False(dialog.IsPrintoutInProgress);
+        Assert.Equal("Greetings, human. I cannot read my own task. Help me.", line.text);
         Assert.False(bodyClicked);
 
         var output = Output(() => Player.Click("AlienDialogBody"));
@@ -121,6 +124,12 @@ public class JobTests : SceneTest
         Player.Wait(0.3f);
         Assert.True(Find("Bubble").activeSelf);
         Assert.InRange(Get<TextMeshProUGUI>("BubbleLine").text.Length, 1, 3);
+
+        // Hidden while typing and shown again, it types its whole text.
+        Player.Click("Bubble");
+        Get<TaskBar>("TaskBar").Show();
+        Player.Wait(2.1f);
+        Assert.Equal("Help me read the three words of my task.", Get<TextMeshProUGUI>("BubbleLine").text);
 
         Player.Wait(1.5f);
         Player.Click("AlienDialogBody");

@@ -103,18 +103,16 @@ public class FadeManager : MonoBehaviour
 
         // Each segment starts the next one on completion and stores it in ret.core, so Kill always
         // stops the active tween.
-        void RandomFadeCoroutine()
+        void StartRandomSegment()
         {
             Color randomCol = randomColor();
             var randomDuration = UnityEngine.Random.Range(minSegmentDuration, maxSegmentDuration);
-            var easeMode = Ease.Flash;
 
-            var core 
-                = (fader.DOColor(randomCol, randomDuration))
-                    .SetEase (easeMode)
-                    .OnComplete(RandomFadeCoroutine)
+            ret.core
+                = fader.DOColor(randomCol, randomDuration)
+                    .SetEase(Ease.Flash)
+                    .OnComplete(StartRandomSegment)
                     .Play();
-            ret.core = core;
         }
 
         cycleFadeOut?.Kill();
@@ -130,7 +128,7 @@ public class FadeManager : MonoBehaviour
             fader = fader,
             killFadeDuration = FADE_OUT_DURATION,
         };
-        RandomFadeCoroutine();
+        StartRandomSegment();
 
         return ret;
     }

@@ -113,8 +113,8 @@ public class TextPrintoutHelper : MonoBehaviour {
 			var t = field.GetComponent<TextMeshProUGUI>();
 			if (t != null) {
 				// Write character-by-character.
-				foreach (var earlyReturn in PrintoutATextFieldCoroutine(t, progress)) {
-					yield return earlyReturn;
+				foreach (var delay in PrintoutATextFieldCoroutine(t, progress)) {
+					yield return delay;
 				}
 			} else {
 				yield return Delay(progress);
@@ -148,11 +148,11 @@ public class TextPrintoutHelper : MonoBehaviour {
 		var fullText = progress.FullTexts[t] = t.text;
 		var currentText = "";
 
-		foreach (var i in fullText) {
-			currentText += i;
+		foreach (var character in fullText) {
+			currentText += character;
 			t.text = currentText;
 			// Whitespace is shown without its own pause unless ShouldSkipWhitespace is false.
-			if (!ShouldSkipWhitespace || !Char.IsWhiteSpace(i)) {
+			if (!ShouldSkipWhitespace || !Char.IsWhiteSpace(character)) {
 				yield return Delay(progress);
 			}
 		}
